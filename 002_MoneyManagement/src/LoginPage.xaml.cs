@@ -1,0 +1,83 @@
+using System;
+using System.Threading.Tasks;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace MoneyManagement
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginPage : ContentPage
+    {
+
+        int count;
+        string password;
+
+        string Page;
+        public LoginPage(string page)
+        {
+            Page = page;
+            InitializeComponent();
+            // Nothing shown ever sets a result on this source, so CompletedTask stays pending. An
+            // awaiting page resumes only after a SetResult or SetCanceled call.
+            Completed = new TaskCompletionSource<bool>();
+            CompletedTask = Completed.Task;
+        }
+
+        TaskCompletionSource<bool> Completed { get; set; }
+        public Task<bool> CompletedTask { get; private set; }
+
+        public void startcall(object sender, EventArgs e)
+        {
+
+        }
+
+        public void endcall(object sender, EventArgs e)
+        {
+
+        }
+        
+
+        /// <summary>
+        /// Every digit button in the XAML is wired here and supplies its digit through Button.Text.
+        /// Taps past the fourth still append to password and raise count, but no further dot
+        /// appears.
+        /// </summary>
+        void Selectnumber(object sender, EventArgs e)
+        {
+            string text = ((Button)sender).Text;
+            count = count + 1;
+            password += text.ToString();
+            BoxView imgbox = new BoxView();
+
+
+            // Each branch only switches dots on; nothing shown hides them again.
+            if (count == 1)
+            {
+                password1.IsVisible = true;
+            }
+            else if (count == 2)
+            {
+                password1.IsVisible = true;
+                password2.IsVisible = true;
+            }
+            else if (count == 3)
+            {
+                password1.IsVisible = true;
+                password2.IsVisible = true;
+                password3.IsVisible = true;
+            }
+            else if (count == 4)
+            {
+                password1.IsVisible = true;
+                password2.IsVisible = true;
+                password3.IsVisible = true;
+                password4.IsVisible = true;
+            }
+
+
+
+        }
+
+    }
+}
