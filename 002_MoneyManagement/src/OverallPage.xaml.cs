@@ -8,9 +8,9 @@ using Xamarin.Forms.Xaml;
 namespace MoneyManagement
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class Demo : ContentPage
+    public partial class OverallPage : ContentPage
     {
-        public Demo()
+        public OverallPage()
         {
             InitializeComponent();
 

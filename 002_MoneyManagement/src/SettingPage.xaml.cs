@@ -30,12 +30,10 @@ namespace MoneyManagement
             base.OnAppearing();
             List<PersonList> Peopledata = new List<PersonList> {
                 new PersonList {
-                    // The collection initializer adds this entry to the group, so the group holds
-                    // items as well as its Heading.
-                    new Settinglist {Settingitem = "Security", itemid = 1},
                     Heading = "Private",
                 }
             };
+            Peopledata[0].Add(new Settinglist {Settingitem = "Security", itemid = 1});
             
    
             List.ItemsSource = Peopledata;
