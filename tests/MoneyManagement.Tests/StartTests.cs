@@ -1,0 +1,18 @@
+using Xunit;
+
+namespace MoneyManagement.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void StartsOnTheDrawerOverTheThreeTabs()
+        {
+            var screens = Phone.Run("tap Income", "menu");
+
+            Assert.StartsWith("Home ==\ntabs: [Home] Income Expenses\n", screens[0]);
+            Assert.StartsWith("Income ==\ntabs: Home [Income] Expenses\n", screens[1]);
+            Assert.Contains("No data found!", screens[1]);
+            Assert.Equal("☰ ==\n- Home\n- Add Income\n- Add Expense\n- Security\n- Settings", screens[2]);
+        }
+    }
+}
