@@ -50,7 +50,7 @@ namespace PhoneHost
             while ((line = Console.ReadLine()) != null)
             {
                 if (line.Trim().Length > 0)
-                    Step(() => Command(line.Trim()));
+                    Step(() => Command(line.TrimStart()));
             }
         }
 
