@@ -149,9 +149,9 @@ namespace MoneyManagement
                 if (currentdate == month)
                 {
                     Fulltotal += monthlist[h].IncAndExp_amount;
-                    Amountlbl.Text = Fulltotal.ToString();
                 }
             }
+            Amountlbl.Text = Fulltotal.ToString();
             
             for (int i = 0;i < monthlist.Count;i++)
             {
@@ -270,9 +270,9 @@ namespace MoneyManagement
                   if (dt1 <= expenseDate && expenseDate <= dt2)
                   {
                       Fulltotal += weeklist[h].IncAndExp_amount;
-                      Amountlbl.Text = Fulltotal.ToString();
                   }
               }
+            Amountlbl.Text = Fulltotal.ToString();
             for (int i = 0; i < weeklist.Count; i++)
             {
                 List<int> catlist = new List<int>();
@@ -342,9 +342,9 @@ namespace MoneyManagement
                 if (todaydate1 == expenseDate)
                 {
                     Fulltotal += daylist[h].IncAndExp_amount;
-                    Amountlbl.Text = Fulltotal.ToString();
                 }
             }
+            Amountlbl.Text = Fulltotal.ToString();
             for (int i = 0; i < daylist.Count; i++)
             {
                 List<int> catlist = new List<int>();

@@ -113,17 +113,16 @@ namespace MoneyManagement
         }
 
         /// <summary>
-        /// This filter keeps entries whose month name equals the current month name. The year is
-        /// not compared, so the same month in any year passes.
+        /// This filter keeps entries whose month and year equal the current month and year.
         /// </summary>
         private async void MonthClicked(object sender, EventArgs e)
         {
             double Fulltotal = 0;
             double subtotal = 0;
             DateTime dateTime = DateTime.Now;
-            // The month name comes from "MMMM" formatting under the current culture, and the
-            // stored dates are formatted the same way, so the two sides stay comparable.
-            string currentdate=(dateTime.ToString("MMMM"));
+            // The month and year come from "MMMM yyyy" formatting under the current culture, and
+            // the stored dates are formatted the same way, so the two sides stay comparable.
+            string currentdate=(dateTime.ToString("MMMM yyyy"));
 
             string Type = "Income";
             List<TBL_IncomeandExpenseDetails> incomeItem = await App.Database.GetincomeItemAsync(Type);
@@ -135,7 +134,7 @@ namespace MoneyManagement
                 // Convert.ToDateTime parses the stored date string using the current culture. If
                 // the string does not parse, an exception is thrown.
                 DateTime dteDate = Convert.ToDateTime(incomeItem[i].IncAndExp_date);
-                string month = dteDate.ToString("MMMM");
+                string month = dteDate.ToString("MMMM yyyy");
                 if (currentdate == month)
                 {
                     TBL_IncomeandExpenseDetails ht = new TBL_IncomeandExpenseDetails();
@@ -152,13 +151,13 @@ namespace MoneyManagement
             for (int i = 0; i < list.Count; i++)
             {
                 Fulltotal += list[i].IncAndExp_amount;
-                Amountlbl.Text = Fulltotal.ToString();
             }
+            Amountlbl.Text = Fulltotal.ToString();
 
             for (int i = 0; i < list.Count; i++)
             {
                 DateTime dteDate = Convert.ToDateTime(list[i].IncAndExp_date);
-                string month = dteDate.ToString("MMMM");
+                string month = dteDate.ToString("MMMM yyyy");
                 // This check repeats the filter applied above, so every entry in list already
                 // passes it.
                 if (currentdate == month)
@@ -191,9 +190,8 @@ namespace MoneyManagement
                     }
                 }
             }
-            // Unlike incomelist, the filter handlers only replace ItemsSource. They never toggle
-            // the empty-list label or list visibility, and when nothing matches, Amountlbl keeps
-            // its old text.
+            // Unlike incomelist, the filter handlers only replace ItemsSource and the total. They
+            // never toggle the empty-list label or list visibility.
             IncomeList.ItemsSource = Monthlist; //list box items
             
         }
@@ -204,9 +202,8 @@ namespace MoneyManagement
             double subtotal = 0;
             DateTime currdate = DateTime.Now;
 
-            // This takes the offset back to Monday. DayOfWeek counts Sunday as 0, so on a Sunday
-            // daysAfter is -1 and the start date moves forward to the next day.
-            int daysAfter = ((int)currdate.DayOfWeek) - 1;
+            // This takes the offset back to Monday, from 0 to 6; on a Sunday it is 6.
+            int daysAfter = (7 + (currdate.DayOfWeek - DayOfWeek.Monday)) % 7;
 
             DateTime mondayDate = currdate.AddDays(-daysAfter);
 
@@ -278,8 +275,8 @@ namespace MoneyManagement
             for (int i = 0; i < list.Count; i++)
             {
                 Fulltotal += list[i].IncAndExp_amount;
-                Amountlbl.Text = Fulltotal.ToString();
             }
+            Amountlbl.Text = Fulltotal.ToString();
 
             for (int i = 0; i < list.Count; i++)
             {
@@ -356,9 +353,9 @@ namespace MoneyManagement
                 if ((Convert.ToDateTime(list[i].IncAndExp_date)) == todaydate1)
                 {
                     Fulltotal += list[i].IncAndExp_amount;
-                    Amountlbl.Text = Fulltotal.ToString();
                 }
             }
+            Amountlbl.Text = Fulltotal.ToString();
 
             for (int i = 0; i < list.Count; i++)
             {
