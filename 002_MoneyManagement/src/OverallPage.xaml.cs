@@ -19,6 +19,11 @@ namespace MoneyManagement
             incomelist();
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            incomelist();
+        }
 
         public async void incomelist()
         {
@@ -92,6 +97,17 @@ namespace MoneyManagement
             }
 
             dynamicContent.Children.Add(lstdisplay);
+            // The list replaces the one shown before, below the summary frame.
+            incomeview.Content = mainScrollView;
+
+            double expensetotal = 0;
+            foreach (var expense in await App.Database.GetincomeItemAsync("Expense"))
+            {
+                expensetotal += expense.IncAndExp_amount;
+            }
+            Monthlbl.Text = DateTime.Now.ToString("MMM");
+            Incomelbl.Text = total.ToString();
+            balancelbl.Text = (total - expensetotal).ToString();
 
         }
     }
