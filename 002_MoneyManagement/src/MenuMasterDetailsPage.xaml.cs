@@ -23,7 +23,7 @@ namespace MoneyManagement
             var selected = (MasterPageList)e.SelectedItem;
 
             // Matching is by exact title text, so a renamed row in GetMasterPageLists stops
-            // opening its screen. Security and Settings match no branch and leave the drawer open.
+            // opening its screen.
             if(selected.Title=="Home")
             {
                 Detail.Navigation.PushAsync(new HomeTabbedPage());
@@ -43,6 +43,11 @@ namespace MoneyManagement
                 Title = "SaveEpense";
                 string CategoryType = "Expense";
                 Detail.Navigation.PushAsync(new IncomeandExpensePage(Title, CategoryType));
+                IsPresented = false;
+            }
+            else if(selected.Title=="Security" || selected.Title=="Settings")
+            {
+                Detail.Navigation.PushAsync(new SettingPage());
                 IsPresented = false;
             }
            
