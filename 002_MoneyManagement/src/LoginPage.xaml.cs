@@ -18,8 +18,7 @@ namespace MoneyManagement
         {
             Page = page;
             InitializeComponent();
-            // Nothing shown ever sets a result on this source, so CompletedTask stays pending. An
-            // awaiting page resumes only after a SetResult or SetCanceled call.
+            // endcall sets the result: true when the digits entered match the stored password.
             Completed = new TaskCompletionSource<bool>();
             CompletedTask = Completed.Task;
         }
@@ -29,12 +28,28 @@ namespace MoneyManagement
 
         public void startcall(object sender, EventArgs e)
         {
-
+            password = null;
+            count = 0;
+            password1.IsVisible = false;
+            password2.IsVisible = false;
+            password3.IsVisible = false;
+            password4.IsVisible = false;
         }
 
-        public void endcall(object sender, EventArgs e)
+        public async void endcall(object sender, EventArgs e)
         {
-
+            TBL_user user = await App.Database.GetpasswordAsync();
+            if (password == user.login_password)
+            {
+                await Navigation.PushAsync((ContentPage)Activator.CreateInstance(Type.GetType("MoneyManagement." + Page)));
+                Navigation.RemovePage(this);
+                Completed.SetResult(true);
+            }
+            else
+            {
+                Navigation.RemovePage(this);
+                Completed.SetResult(false);
+            }
         }
         
 
@@ -51,7 +66,7 @@ namespace MoneyManagement
             BoxView imgbox = new BoxView();
 
 
-            // Each branch only switches dots on; nothing shown hides them again.
+            // Each branch only switches dots on; startcall hides them again.
             if (count == 1)
             {
                 password1.IsVisible = true;
