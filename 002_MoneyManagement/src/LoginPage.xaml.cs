@@ -39,17 +39,13 @@ namespace MoneyManagement
         public async void endcall(object sender, EventArgs e)
         {
             TBL_user user = await App.Database.GetpasswordAsync();
-            if (password == user.login_password)
+            bool right = password == user.login_password;
+            if (right)
             {
                 await Navigation.PushAsync((ContentPage)Activator.CreateInstance(Type.GetType("MoneyManagement." + Page)));
-                Navigation.RemovePage(this);
-                Completed.SetResult(true);
             }
-            else
-            {
-                Navigation.RemovePage(this);
-                Completed.SetResult(false);
-            }
+            Navigation.RemovePage(this);
+            Completed.SetResult(right);
         }
         
 
