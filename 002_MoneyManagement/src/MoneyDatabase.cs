@@ -15,9 +15,7 @@ namespace MoneyManagement
         public MoneyDatabase(string dbPath)
         {
             database = new SQLiteAsyncConnection(dbPath);
-            database.CreateTableAsync<TBL_IncomeandExpenseDetails>().Wait();
-            database.CreateTableAsync<TBL_category>().Wait();
-            database.CreateTableAsync<TBL_user>().Wait();
+            database.CreateTablesAsync<TBL_IncomeandExpenseDetails, TBL_category, TBL_user>().Wait();
         }
 
         public Task<List<TBL_IncomeandExpenseDetails>> GetincomeItemAsync(string type)
