@@ -130,7 +130,7 @@ namespace PhoneHost
             Page screen = Screen();
             foreach (Element element in Visible(screen))
             {
-                if (element is Button button && button.IsEnabled && (button.Text == text || button.StyleId == text || ImageFile(button) == text))
+                if (element is Button button && button.IsEnabled && (button.Text == text || button.StyleId == text || ImageFile(button.ImageSource) == text))
                 {
                     button.SendClicked();
                     return;
@@ -241,7 +241,7 @@ namespace PhoneHost
                     yield return $"{toggle.StyleId}: {(toggle.IsToggled ? "on" : "off")}";
                     break;
                 case Button button:
-                    yield return $"[{button.Text ?? ImageFile(button)}]";
+                    yield return $"[{button.Text ?? ImageFile(button.ImageSource)}]";
                     break;
                 case FloatingActionButton fab:
                     yield return $"[{fab.StyleId}]";
@@ -306,11 +306,6 @@ namespace PhoneHost
                     return tabs;
             }
             return null;
-        }
-
-        static string ImageFile(Button button)
-        {
-            return ImageFile(button.ImageSource);
         }
 
         static string ImageFile(ImageSource source)

@@ -32,8 +32,8 @@ namespace MoneyManagement.Tests
                 var error = host.StandardError.ReadToEndAsync();
                 string output = host.StandardOutput.ReadToEnd();
                 host.WaitForExit();
-                Directory.Delete(data, true);
                 Assert.True(host.ExitCode == 0, output + error.Result);
+                Directory.Delete(data, true);
                 List<string> screens = ("\n" + output.TrimEnd('\n')).Split("\n== ").Skip(1).ToList();
                 Assert.Equal(commands.Length + 1, screens.Count);
                 return screens;
