@@ -20,6 +20,8 @@ namespace MoneyManagement
 
         void OnMenuSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null)
+                return;
             var selected = (MasterPageList)e.SelectedItem;
 
             // Matching is by exact title text, so a renamed row in GetMasterPageLists stops
@@ -50,7 +52,7 @@ namespace MoneyManagement
                 Detail.Navigation.PushAsync(new SettingPage());
                 IsPresented = false;
             }
-           
+            navigationDrawerList.SelectedItem = null;
         }
 
         /// <summary>

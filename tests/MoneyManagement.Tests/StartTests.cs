@@ -14,5 +14,14 @@ namespace MoneyManagement.Tests
             Assert.Contains("No data found!", screens[1]);
             Assert.Equal("☰ ==\n- Home\n- Add Income\n- Add Expense\n- Security\n- Settings", screens[2]);
         }
+
+        [Fact]
+        public void DrawerRowOpensItsScreenWhenPickedAgain()
+        {
+            var screens = Phone.Run("menu", "tap Add Income", "tap Back", "menu", "tap Add Income");
+
+            Assert.StartsWith("SaveIncome ==", screens[2]);
+            Assert.StartsWith("SaveIncome ==", screens[5]);
+        }
     }
 }
