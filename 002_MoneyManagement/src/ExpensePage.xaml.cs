@@ -239,9 +239,9 @@ namespace MoneyManagement
             endingDate = startingDate.AddDays(day);
             // Formatting with "MM/dd/yyyy" and parsing back with the invariant culture drops the
             // time of day, so dt1 and dt2 are both midnight.
-            var fd = startingDate.ToString("MM/dd/yyyy");
+            var fd = startingDate.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             DateTime dt1 = DateTime.ParseExact(fd, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
-            var ld = endingDate.ToString("MM/dd/yyyy");
+            var ld = endingDate.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             DateTime dt2 = DateTime.ParseExact(ld, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             var type = "Expense";
             var list = await App.Database.GetincomeItemAsync(type);
@@ -314,7 +314,7 @@ namespace MoneyManagement
             double subtotal = 0;
             // Today is cut back to midnight in the same way as the week bounds.
             var currentDate = DateTime.Now;
-            var todate = currentDate.ToString("MM/dd/yyyy");
+            var todate = currentDate.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             DateTime todaydate1 = DateTime.ParseExact(todate, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             var type = "Expense";
             var list = await App.Database.GetincomeItemAsync(type);

@@ -239,13 +239,13 @@ namespace MoneyManagement
             sundayDate = mondayDate.AddDays(pushdays);
 
             //convert start date of the week 
-            string startdateofweek = mondayDate.ToString("MM/dd/yyyy");
+            string startdateofweek = mondayDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             // Formatting to "MM/dd/yyyy" and parsing back under the invariant culture drops the
             // time of day, leaving midnight.
             DateTime Monday = DateTime.ParseExact(startdateofweek, "MM/dd/yyyy", CultureInfo.InvariantCulture);
 
             //convert end date of the week
-            string enddateofweek = sundayDate.ToString("MM/dd/yyyy"); 
+            string enddateofweek = sundayDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture); 
             // The end date is also midnight. An entry on Sunday falls inside the range only if its
             // parsed value carries no time part.
             DateTime Sunday= DateTime.ParseExact(enddateofweek, "MM/dd/yyyy", CultureInfo.InvariantCulture);            
@@ -321,7 +321,7 @@ namespace MoneyManagement
             double subtotal = 0;
 
             DateTime dateTime = DateTime.Now;
-            string tempdate = (dateTime.ToString("MM/dd/yyyy"));
+            string tempdate = (dateTime.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
             // This gives today's date at midnight, so only stored dates that parse to exactly
             // midnight today will match.
             DateTime todaydate1 = DateTime.ParseExact(tempdate, "MM/dd/yyyy", CultureInfo.InvariantCulture);

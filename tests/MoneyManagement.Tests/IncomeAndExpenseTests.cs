@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -16,9 +17,9 @@ namespace MoneyManagement.Tests
             return string.Join("\n", lines);
         }
 
-        static string Shown(DateTime date)
+        static string Shown(DateTime date, CultureInfo culture = null)
         {
-            return date.ToString("MMMM d, yyyy");
+            return date.ToString("MMMM d, yyyy", culture);
         }
 
         [Fact]
@@ -43,10 +44,13 @@ namespace MoneyManagement.Tests
         }
 
         [Theory]
-        [InlineData("Income")]
-        [InlineData("Expenses")]
-        public void FiltersListTheirPeriodAndItsTotal(string tab)
+        [InlineData("Income", null)]
+        [InlineData("Expenses", null)]
+        [InlineData("Income", "de-DE")]
+        [InlineData("Expenses", "de-DE")]
+        public void FiltersListTheirPeriodAndItsTotal(string tab, string cultureName)
         {
+            CultureInfo culture = cultureName == null ? null : new CultureInfo(cultureName);
             DateTime today = DateTime.Today;
             DateTime yearEarlier = today.AddYears(-1);
             DateTime monday = today.AddDays(-((7 + (today.DayOfWeek - DayOfWeek.Monday)) % 7));
@@ -59,9 +63,9 @@ namespace MoneyManagement.Tests
                 commands.AddRange(new[] { "tap fabBtn", "pick picker Pay", "type amountentry 20", "pick datedentry " + first.ToString("yyyy-MM-dd"), "tap Save" });
             commands.AddRange(new[] { "tap Day", "tap Week", "tap Month", "tap All" });
 
-            var screens = Phone.Run(commands.ToArray());
+            var screens = Phone.RunIn(cultureName, commands.ToArray());
 
-            string old = "5 | Pay | " + Shown(yearEarlier), now = "100 | Pay | " + Shown(today), earlier = "20 | Pay | " + Shown(first);
+            string old = "5 | Pay | " + Shown(yearEarlier, culture), now = "100 | Pay | " + Shown(today, culture), earlier = "20 | Pay | " + Shown(first, culture);
             Assert.Equal(Listed(tab, "5", old), screens[8]);
             Assert.Equal(Listed(tab, "0"), screens[9]);
             int last = screens.Count - 1;

@@ -17,6 +17,12 @@ namespace MoneyManagement.Tests
     {
         public static List<string> Run(params string[] commands)
         {
+            return RunIn(null, commands);
+        }
+
+        /// <summary>The same, with the phone set to a culture such as de-DE.</summary>
+        public static List<string> RunIn(string culture, params string[] commands)
+        {
             string data = Path.Combine(Path.GetTempPath(), "MoneyManagement.Tests", Guid.NewGuid().ToString("N"));
             var start = new ProcessStartInfo("dotnet", "\"" + typeof(PhoneHost.Program).Assembly.Location + "\"")
             {
@@ -25,6 +31,8 @@ namespace MoneyManagement.Tests
                 RedirectStandardError = true,
             };
             start.Environment["XDG_DATA_HOME"] = data;
+            if (culture != null)
+                start.Environment["LC_ALL"] = culture.Replace('-', '_') + ".UTF-8";
             using (Process host = Process.Start(start))
             {
                 host.StandardInput.Write(string.Join("\n", commands) + "\n");
