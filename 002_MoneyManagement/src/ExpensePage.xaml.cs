@@ -29,13 +29,11 @@ namespace MoneyManagement
              double subtotal = 0;
              var sum = new List<string>();
             List<Listviewmodel> expenselist = new List<Listviewmodel>();
-            // Amountlbl is only written inside this loop, so with no expenses it keeps whatever
-            // text it had before.
             foreach (TBL_IncomeandExpenseDetails i in list)
             {
                 Fulltotal += i.IncAndExp_amount;
-                Amountlbl.Text = Fulltotal.ToString();
             }
+            Amountlbl.Text = Fulltotal.ToString();
             // Each row's total is the sum of its own amount and all later amounts. For amounts 10,
             // 20 and 30, Fulltotal is 60 and the rows show 60, 50 and 30.
             for (int j = 0; j < list.Count; j++)

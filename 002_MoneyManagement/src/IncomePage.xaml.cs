@@ -37,10 +37,8 @@ namespace MoneyManagement
                 // The grand total is summed first because each row's total below is derived from
                 // it. Example: amounts 100, 50, 30 give a Fulltotal of 180.
                 Fulltotal += incomeItem[i].IncAndExp_amount;
-                // Amountlbl.Text is written on every pass, so the label ends up showing the
-                // complete sum. When there are no items it keeps its previous text.
-                Amountlbl.Text = Fulltotal.ToString();
             }
+            Amountlbl.Text = Fulltotal.ToString();
 
             for (int i = 0; i < incomeItem.Count; i++)
             {
