@@ -24,7 +24,7 @@ namespace MoneyManagement
          public async void ExpenseList()
          {
              var type = "Expense";
-             var list = await App.Database.GetincomeItemAsync(type);
+             var list = await App.Database.GetItemsAsync(type);
              double Fulltotal = 0;
              double subtotal = 0;
              var sum = new List<string>();
@@ -116,7 +116,7 @@ namespace MoneyManagement
             var type = "Expense";
             double Fulltotal = 0;
             double subtotal = 0;
-            var list = await App.Database.GetincomeItemAsync(type);
+            var list = await App.Database.GetItemsAsync(type);
             List<Listviewmodel> Monthlist = new List<Listviewmodel>();
             // The matching rows are copied into new objects, so the loops below index only this
             // month's expenses.
@@ -242,7 +242,7 @@ namespace MoneyManagement
             var ld = endingDate.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             DateTime dt2 = DateTime.ParseExact(ld, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             var type = "Expense";
-            var list = await App.Database.GetincomeItemAsync(type);
+            var list = await App.Database.GetItemsAsync(type);
             List<Listviewmodel> Weeklist = new List<Listviewmodel>();
             List<TBL_IncomeandExpenseDetails> weeklist = new List<TBL_IncomeandExpenseDetails>();
             for (int f = 0; f < list.Count; f++)
@@ -315,7 +315,7 @@ namespace MoneyManagement
             var todate = currentDate.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             DateTime todaydate1 = DateTime.ParseExact(todate, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             var type = "Expense";
-            var list = await App.Database.GetincomeItemAsync(type);
+            var list = await App.Database.GetItemsAsync(type);
             List<Listviewmodel> Daylist = new List<Listviewmodel>();
             List<TBL_IncomeandExpenseDetails> daylist = new List<TBL_IncomeandExpenseDetails>();
             for (int f = 0; f < list.Count; f++)

@@ -29,7 +29,7 @@ namespace MoneyManagement
 
             string Type ="Income";
 
-            List<TBL_IncomeandExpenseDetails> incomeItem = await App.Database.GetincomeItemAsync(Type);
+            List<TBL_IncomeandExpenseDetails> incomeItem = await App.Database.GetItemsAsync(Type);
             List<Listviewmodel> incomelist = new List<Listviewmodel>();
 
             for (int i = 0; i < incomeItem.Count; i++)
@@ -123,7 +123,7 @@ namespace MoneyManagement
             string currentdate=(dateTime.ToString("MMMM yyyy"));
 
             string Type = "Income";
-            List<TBL_IncomeandExpenseDetails> incomeItem = await App.Database.GetincomeItemAsync(Type);
+            List<TBL_IncomeandExpenseDetails> incomeItem = await App.Database.GetItemsAsync(Type);
             List<Listviewmodel> Monthlist = new List<Listviewmodel>();
             List<TBL_IncomeandExpenseDetails> list = new List<TBL_IncomeandExpenseDetails>();
             
@@ -249,7 +249,7 @@ namespace MoneyManagement
             DateTime Sunday= DateTime.ParseExact(enddateofweek, "MM/dd/yyyy", CultureInfo.InvariantCulture);            
 
             string Type = "Income";
-            List<TBL_IncomeandExpenseDetails> incomeItem = await App.Database.GetincomeItemAsync(Type);
+            List<TBL_IncomeandExpenseDetails> incomeItem = await App.Database.GetItemsAsync(Type);
             List<Listviewmodel> Weeklist = new List<Listviewmodel>();
             List<TBL_IncomeandExpenseDetails> list = new List<TBL_IncomeandExpenseDetails>();
             for (int i = 0; i < incomeItem.Count; i++)
@@ -325,7 +325,7 @@ namespace MoneyManagement
             DateTime todaydate1 = DateTime.ParseExact(tempdate, "MM/dd/yyyy", CultureInfo.InvariantCulture);
 
             string Type = "Income";
-            List<TBL_IncomeandExpenseDetails> incomeItem = await App.Database.GetincomeItemAsync(Type);            
+            List<TBL_IncomeandExpenseDetails> incomeItem = await App.Database.GetItemsAsync(Type);            
             List<Listviewmodel> Daylist = new List<Listviewmodel>();
             List<TBL_IncomeandExpenseDetails> list = new List<TBL_IncomeandExpenseDetails>();
 

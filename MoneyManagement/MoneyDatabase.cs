@@ -18,7 +18,7 @@ namespace MoneyManagement
             database.CreateTablesAsync<TBL_IncomeandExpenseDetails, TBL_category, TBL_user>().Wait();
         }
 
-        public Task<List<TBL_IncomeandExpenseDetails>> GetincomeItemAsync(string type)
+        public Task<List<TBL_IncomeandExpenseDetails>> GetItemsAsync(string type)
         {
             return database.Table<TBL_IncomeandExpenseDetails>().Where(i => i.IncAndExp_type == type).OrderBy(i => i.IncAndExp_id).ToListAsync();
         }

@@ -29,7 +29,7 @@ namespace MoneyManagement
         {
             double total = 0;
             string incomestring = "Income";
-            List<TBL_IncomeandExpenseDetails> incomeList = await App.Database.GetincomeItemAsync(incomestring);
+            List<TBL_IncomeandExpenseDetails> incomeList = await App.Database.GetItemsAsync(incomestring);
 
             var incomelistview = new List<Listviewmodel>();
             foreach (var inclist in incomeList)
@@ -101,7 +101,7 @@ namespace MoneyManagement
             incomeview.Content = mainScrollView;
 
             double expensetotal = 0;
-            foreach (var expense in await App.Database.GetincomeItemAsync("Expense"))
+            foreach (var expense in await App.Database.GetItemsAsync("Expense"))
             {
                 expensetotal += expense.IncAndExp_amount;
             }
