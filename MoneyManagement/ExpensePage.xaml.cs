@@ -83,7 +83,7 @@ namespace MoneyManagement
                 }
                 else
                 {
-                    IsToShowPopup(true);
+                    ShowEmptyList(true);
                 }
             
          }
@@ -91,7 +91,7 @@ namespace MoneyManagement
         /// This hides the list and shows the empty label. The bool argument does not change what it
         /// does.
         /// </summary>
-        private void IsToShowPopup(bool IsToShow)
+        private void ShowEmptyList(bool IsToShow)
         {
             Expenselist.IsVisible = false;
             Emptylist.IsVisible = true;

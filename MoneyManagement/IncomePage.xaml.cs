@@ -93,7 +93,7 @@ namespace MoneyManagement
             }
             else
             {
-                ShowLooknfeel(IsToShow: true);
+                ShowEmptyList(IsToShow: true);
             }
         }
 
@@ -423,7 +423,7 @@ namespace MoneyManagement
         /// The IsToShow argument is ignored; this method always hides the list and shows the
         /// empty-list label.
         /// </summary>
-        void ShowLooknfeel(bool IsToShow)
+        void ShowEmptyList(bool IsToShow)
         {
             IncomeList.IsVisible = false;
             Emptylist.IsVisible = true;
