@@ -55,10 +55,10 @@ namespace MoneyManagement
 
                         // This capitalises the first letter of the category name. First() throws
                         // on an empty name.
-                        string catagoryname = Item.category_name.First().ToString().ToUpper() + Item.category_name.Substring(1);
+                        string categoryname = Item.category_name.First().ToString().ToUpper() + Item.category_name.Substring(1);
                         inc.date = incomeItem[i].IncAndExp_date;
                         inc.amount = incomeItem[i].IncAndExp_amount;
-                        inc.categoryname = catagoryname;
+                        inc.categoryname = categoryname;
 
 
                         // Each row's total is the grand total minus the amounts of all earlier
@@ -168,10 +168,10 @@ namespace MoneyManagement
                         {
                             Listviewmodel inc = new Listviewmodel();
 
-                            string catagoryname = Item.category_name.First().ToString().ToUpper() + Item.category_name.Substring(1);
+                            string categoryname = Item.category_name.First().ToString().ToUpper() + Item.category_name.Substring(1);
                             inc.date = list[i].IncAndExp_date;
                             inc.amount = list[i].IncAndExp_amount;
-                            inc.categoryname = catagoryname;
+                            inc.categoryname = categoryname;
 
 
                             if (i == 0)
@@ -289,10 +289,10 @@ namespace MoneyManagement
                         {
                             Listviewmodel inc = new Listviewmodel();
 
-                            string catagoryname = Item.category_name.First().ToString().ToUpper() + Item.category_name.Substring(1);
+                            string categoryname = Item.category_name.First().ToString().ToUpper() + Item.category_name.Substring(1);
                             inc.date = list[i].IncAndExp_date;
                             inc.amount = list[i].IncAndExp_amount;
-                            inc.categoryname = catagoryname;
+                            inc.categoryname = categoryname;
 
 
                             if (i == 0)
@@ -367,10 +367,10 @@ namespace MoneyManagement
                         {
                             Listviewmodel inc = new Listviewmodel();
 
-                            string catagoryname = Item.category_name.First().ToString().ToUpper() + Item.category_name.Substring(1);
+                            string categoryname = Item.category_name.First().ToString().ToUpper() + Item.category_name.Substring(1);
                             inc.date = list[i].IncAndExp_date;
                             inc.amount = list[i].IncAndExp_amount;
-                            inc.categoryname = catagoryname;
+                            inc.categoryname = categoryname;
 
 
                             if (i == 0)

@@ -9,7 +9,7 @@ namespace MoneyManagement
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IncomeandExpensePage : ContentPage
     {
-        DateTime selecdedate;
+        DateTime selecteddate;
         int Selectednameid;
         string categorytype;
         string name;
@@ -67,7 +67,7 @@ namespace MoneyManagement
 
         private void OnSelectedDate(object sender, DateChangedEventArgs args)
         {
-            selecdedate = args.NewDate;
+            selecteddate = args.NewDate;
         }
         public async void CategoryidAsync(string selectedname)
         {
