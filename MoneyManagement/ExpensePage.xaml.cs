@@ -27,7 +27,6 @@ namespace MoneyManagement
              var list = await App.Database.GetItemsAsync(type);
              double Fulltotal = 0;
              double subtotal = 0;
-             var sum = new List<string>();
             List<Listviewmodel> expenselist = new List<Listviewmodel>();
             foreach (TBL_IncomeandExpenseDetails i in list)
             {
@@ -38,11 +37,9 @@ namespace MoneyManagement
             // 20 and 30, Fulltotal is 60 and the rows show 60, 50 and 30.
             for (int j = 0; j < list.Count; j++)
                {
-                List<int> catlist = new List<int>();
                 int ipk = list[j].IncAndExp_categoryid;
                 // The whole category table is fetched again for every expense.
-                var countcatlist = await App.Database.getCategoryItemsAsync();
-                foreach (var k in countcatlist)
+                foreach (var k in await App.Database.getCategoryItemsAsync())
                 {
                     // An expense whose category id matches no category gets no row, though its
                     // amount is still in Fulltotal.
@@ -153,14 +150,12 @@ namespace MoneyManagement
             
             for (int i = 0;i < monthlist.Count;i++)
             {
-                List<int> catlist = new List<int>();
                 var expenseDate = Convert.ToDateTime(monthlist[i].IncAndExp_date);
                 var month = expenseDate.ToString("MMMM yyyy");
                 if (currentdate == month)
                 {
                     int pk = monthlist[i].IncAndExp_categoryid;
-                    var countcatlist = await App.Database.getCategoryItemsAsync();
-                    foreach (var j in countcatlist)
+                    foreach (var j in await App.Database.getCategoryItemsAsync())
                     {
                         if (j.category_id == pk)
                         {
@@ -185,7 +180,7 @@ namespace MoneyManagement
                     }
                 }
             }
-            Expenselist.ItemsSource = Monthlist.AsEnumerable();
+            Expenselist.ItemsSource = Monthlist;
         }
         async void WeekClicked(object sender, EventArgs e)
         {
@@ -194,7 +189,7 @@ namespace MoneyManagement
             var currentDate = DateTime.Now;
             // diff is the number of days back to Monday, from 0 to 6. On a Wednesday it is 2.
             int diff = (7 + (currentDate.DayOfWeek - DayOfWeek.Monday)) % 7;
-            var startingDate = currentDate.AddDays(-(int)diff);
+            var startingDate = currentDate.AddDays(-diff);
             DateTime endingDate;
             int day = 0;
             // If the week began in the previous month, the start moves to the 1st of the current
@@ -273,13 +268,11 @@ namespace MoneyManagement
             Amountlbl.Text = Fulltotal.ToString();
             for (int i = 0; i < weeklist.Count; i++)
             {
-                List<int> catlist = new List<int>();
                 var expenseDate = Convert.ToDateTime(weeklist[i].IncAndExp_date);
                 if (dt1 <= expenseDate && expenseDate <= dt2)
                 {
                     int pk = weeklist[i].IncAndExp_categoryid;
-                    var countcatlist = await App.Database.getCategoryItemsAsync();
-                    foreach (var m in countcatlist)
+                    foreach (var m in await App.Database.getCategoryItemsAsync())
                     {
                         if (m.category_id == pk)
                         {
@@ -304,7 +297,7 @@ namespace MoneyManagement
                     }
                 }
             }
-            Expenselist.ItemsSource = Weeklist.AsEnumerable();
+            Expenselist.ItemsSource = Weeklist;
         }
         async void DayClicked(object sender, EventArgs e)
         {
@@ -345,13 +338,11 @@ namespace MoneyManagement
             Amountlbl.Text = Fulltotal.ToString();
             for (int i = 0; i < daylist.Count; i++)
             {
-                List<int> catlist = new List<int>();
                 var expenseDate = Convert.ToDateTime(daylist[i].IncAndExp_date);
                 if (todaydate1 == expenseDate)
                 {
                     int pk = daylist[i].IncAndExp_categoryid;
-                    var countcatlist = await App.Database.getCategoryItemsAsync();
-                    foreach (var j in countcatlist)
+                    foreach (var j in await App.Database.getCategoryItemsAsync())
                     {
                         if (j.category_id == pk)
                         {
@@ -374,7 +365,7 @@ namespace MoneyManagement
                     }
                 }
             }
-            Expenselist.ItemsSource = Daylist.AsEnumerable();
+            Expenselist.ItemsSource = Daylist;
         }
         /// <summary>
         /// "All" rebuilds the full unfiltered list and total.

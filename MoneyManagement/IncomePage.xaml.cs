@@ -23,7 +23,6 @@ namespace MoneyManagement
         /// </summary>
         public async void incomelist()
         {
-            double total = 0;
             double Fulltotal = 0;
             double subtotal = 0;
 
@@ -50,7 +49,6 @@ namespace MoneyManagement
                 {
                     if (Item.category_id == id)
                     {
-                        total += incomeItem[i].IncAndExp_amount;
                         Listviewmodel inc = new Listviewmodel();
 
                         // This capitalises the first letter of the category name. First() throws

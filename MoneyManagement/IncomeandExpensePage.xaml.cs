@@ -42,17 +42,15 @@ namespace MoneyManagement
         }
         public async void CategorynamelistAsync(string catename = null)
         {
-            var list = App.Database.GetcategorylistAsync(categorytype);
-            var incomelist = await list;
+            var categorylist = await App.Database.GetcategorylistAsync(categorytype);
             // The picker is updated on the main thread because this continuation may resume
             // elsewhere.
             Device.BeginInvokeOnMainThread(() =>
             {
                 List<string> lists = new List<string>();
-                foreach (var a in incomelist)
+                foreach (var a in categorylist)
                 {
-                    System.Threading.Tasks.Task.Delay(2000);
-                    lists.Add(a.category_name.ToString());
+                    lists.Add(a.category_name);
                 }
                 picker.ItemsSource = lists;
                 // With a null catename, nothing is preselected.
@@ -71,9 +69,8 @@ namespace MoneyManagement
         }
         public async void CategoryidAsync(string selectedname)
         {
-            var selectedid = App.Database.GetidAsync(selectedname);
-            var selectedidlist = await selectedid;
-            Selectednameid = selectedidlist.category_id;
+            var selectedcategory = await App.Database.GetidAsync(selectedname);
+            Selectednameid = selectedcategory.category_id;
         }
         public void Onfocus(object sender, FocusEventArgs focus)
         {
@@ -125,9 +122,8 @@ namespace MoneyManagement
                 // -1.
                 string Selectedcategoryname = picker.Items[picker.SelectedIndex];
 
-                var selectedid = App.Database.GetidAsync(Selectedcategoryname);
-                var selectedidlist = await selectedid;
-                int categoryid = selectedidlist.category_id;
+                var selectedcategory = await App.Database.GetidAsync(Selectedcategoryname);
+                int categoryid = selectedcategory.category_id;
 
                 tblobj.IncAndExp_amount = Convert.ToDouble(amountentry.Text);
                 tblobj.IncAndExp_categoryid = categoryid;
@@ -148,13 +144,12 @@ namespace MoneyManagement
         async private void Okbtn_Clicked(object sender, EventArgs e)
         {
             int num = 0;
-            var getlist = App.Database.getCategoryItemsAsync();
-            var categorylist = await getlist;
+            var categorylist = await App.Database.getCategoryItemsAsync();
             List<string> li = new List<string>();
             bool num1 = int.TryParse(categoryname.Text, out num);
             foreach (var a in categorylist)
             {
-                li.Add(a.category_name.ToString().ToLower());
+                li.Add(a.category_name.ToLower());
             }
 
             if (string.IsNullOrEmpty(categoryname.Text))

@@ -58,8 +58,7 @@ namespace MoneyManagement
         {
             string text = ((Button)sender).Text;
             count = count + 1;
-            password += text.ToString();
-            BoxView imgbox = new BoxView();
+            password += text;
 
 
             // Each branch only switches dots on; startcall hides them again.

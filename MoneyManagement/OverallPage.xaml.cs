@@ -52,10 +52,9 @@ namespace MoneyManagement
                         total = total + inclist.IncAndExp_amount;
 
                         Listviewmodel obj = new Listviewmodel();
-                        string categoryname = kt.category_name;
                         obj.date = inclist.IncAndExp_date;
                         obj.amount = inclist.IncAndExp_amount;
-                        obj.categoryname = categoryname;
+                        obj.categoryname = kt.category_name;
 
                         // Running total up to and including this entry, e.g. amounts 100 then 50
                         // give totals 100 and 150.

@@ -13,7 +13,7 @@ namespace MoneyManagement
 	public partial class SettingPage : ContentPage
 	{
         List<PersonList> _listOfPeople;
-        System.String page = "SettingDetailsPage";
+        string page = "SettingDetailsPage";
 
         public List<PersonList> ListOfPeople
         {
