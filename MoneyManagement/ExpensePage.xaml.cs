@@ -124,14 +124,14 @@ namespace MoneyManagement
                 var month = expenseDate.ToString("MMMM yyyy");
                 if (currentdate == month)
                 {
-                    TBL_IncomeandExpenseDetails newmonthlist = new TBL_IncomeandExpenseDetails(); 
-                    newmonthlist.IncAndExprecorded_date = list[f].IncAndExprecorded_date;
-                    newmonthlist.IncAndExp_amount = list[f].IncAndExp_amount;
-                    newmonthlist.IncAndExp_categoryid = list[f].IncAndExp_categoryid;
-                    newmonthlist.IncAndExp_date = list[f].IncAndExp_date;
-                    newmonthlist.IncAndExp_id = list[f].IncAndExp_id;
-                    newmonthlist.IncAndExp_type = list[f].IncAndExp_type;
-                    monthlist.Add(newmonthlist);
+                    TBL_IncomeandExpenseDetails entry = new TBL_IncomeandExpenseDetails(); 
+                    entry.IncAndExprecorded_date = list[f].IncAndExprecorded_date;
+                    entry.IncAndExp_amount = list[f].IncAndExp_amount;
+                    entry.IncAndExp_categoryid = list[f].IncAndExp_categoryid;
+                    entry.IncAndExp_date = list[f].IncAndExp_date;
+                    entry.IncAndExp_id = list[f].IncAndExp_id;
+                    entry.IncAndExp_type = list[f].IncAndExp_type;
+                    monthlist.Add(entry);
 
                 }
             }
@@ -247,14 +247,14 @@ namespace MoneyManagement
                  // a stored date with no time part.
                  if (dt1 <= expenseDate && expenseDate <= dt2)
                   {
-                      TBL_IncomeandExpenseDetails newmonthlist = new TBL_IncomeandExpenseDetails();
-                      newmonthlist.IncAndExprecorded_date = list[f].IncAndExprecorded_date;
-                      newmonthlist.IncAndExp_amount = list[f].IncAndExp_amount;
-                      newmonthlist.IncAndExp_categoryid = list[f].IncAndExp_categoryid;
-                      newmonthlist.IncAndExp_date = list[f].IncAndExp_date;
-                      newmonthlist.IncAndExp_id = list[f].IncAndExp_id;
-                      newmonthlist.IncAndExp_type = list[f].IncAndExp_type;
-                      weeklist.Add(newmonthlist);
+                      TBL_IncomeandExpenseDetails entry = new TBL_IncomeandExpenseDetails();
+                      entry.IncAndExprecorded_date = list[f].IncAndExprecorded_date;
+                      entry.IncAndExp_amount = list[f].IncAndExp_amount;
+                      entry.IncAndExp_categoryid = list[f].IncAndExp_categoryid;
+                      entry.IncAndExp_date = list[f].IncAndExp_date;
+                      entry.IncAndExp_id = list[f].IncAndExp_id;
+                      entry.IncAndExp_type = list[f].IncAndExp_type;
+                      weeklist.Add(entry);
                   }
               }
             for(int h =0;h< weeklist.Count;h++)
@@ -317,14 +317,14 @@ namespace MoneyManagement
                 // This equality holds only when the stored date parses to exactly midnight today.
                 if (todaydate1 == expenseDate)
                 {
-                    TBL_IncomeandExpenseDetails newmonthlist = new TBL_IncomeandExpenseDetails();
-                    newmonthlist.IncAndExprecorded_date = list[f].IncAndExprecorded_date;
-                    newmonthlist.IncAndExp_amount = list[f].IncAndExp_amount;
-                    newmonthlist.IncAndExp_categoryid = list[f].IncAndExp_categoryid;
-                    newmonthlist.IncAndExp_date = list[f].IncAndExp_date;
-                    newmonthlist.IncAndExp_id = list[f].IncAndExp_id;
-                    newmonthlist.IncAndExp_type = list[f].IncAndExp_type;
-                    daylist.Add(newmonthlist);
+                    TBL_IncomeandExpenseDetails entry = new TBL_IncomeandExpenseDetails();
+                    entry.IncAndExprecorded_date = list[f].IncAndExprecorded_date;
+                    entry.IncAndExp_amount = list[f].IncAndExp_amount;
+                    entry.IncAndExp_categoryid = list[f].IncAndExp_categoryid;
+                    entry.IncAndExp_date = list[f].IncAndExp_date;
+                    entry.IncAndExp_id = list[f].IncAndExp_id;
+                    entry.IncAndExp_type = list[f].IncAndExp_type;
+                    daylist.Add(entry);
                 }
             }
             for( int h = 0; h < daylist.Count; h++)

@@ -133,14 +133,14 @@ namespace MoneyManagement
                 string month = dteDate.ToString("MMMM yyyy");
                 if (currentdate == month)
                 {
-                    TBL_IncomeandExpenseDetails ht = new TBL_IncomeandExpenseDetails();
-                    ht.IncAndExprecorded_date = incomeItem[i].IncAndExprecorded_date;
-                    ht.IncAndExp_amount = incomeItem[i].IncAndExp_amount;
-                    ht.IncAndExp_categoryid = incomeItem[i].IncAndExp_categoryid;
-                    ht.IncAndExp_date = incomeItem[i].IncAndExp_date;
-                    ht.IncAndExp_id = incomeItem[i].IncAndExp_id;
-                    ht.IncAndExp_type = incomeItem[i].IncAndExp_type;
-                    list.Add(ht);
+                    TBL_IncomeandExpenseDetails entry = new TBL_IncomeandExpenseDetails();
+                    entry.IncAndExprecorded_date = incomeItem[i].IncAndExprecorded_date;
+                    entry.IncAndExp_amount = incomeItem[i].IncAndExp_amount;
+                    entry.IncAndExp_categoryid = incomeItem[i].IncAndExp_categoryid;
+                    entry.IncAndExp_date = incomeItem[i].IncAndExp_date;
+                    entry.IncAndExp_id = incomeItem[i].IncAndExp_id;
+                    entry.IncAndExp_type = incomeItem[i].IncAndExp_type;
+                    list.Add(entry);
                 }
             }
 
@@ -257,14 +257,14 @@ namespace MoneyManagement
                 if (Monday <= dteDate && dteDate <= Sunday)
                 {
                     
-                    TBL_IncomeandExpenseDetails ht = new TBL_IncomeandExpenseDetails();
-                    ht.IncAndExprecorded_date = incomeItem[i].IncAndExprecorded_date;
-                    ht.IncAndExp_amount = incomeItem[i].IncAndExp_amount;
-                    ht.IncAndExp_categoryid = incomeItem[i].IncAndExp_categoryid;
-                    ht.IncAndExp_date = incomeItem[i].IncAndExp_date;
-                    ht.IncAndExp_id = incomeItem[i].IncAndExp_id;
-                    ht.IncAndExp_type = incomeItem[i].IncAndExp_type;
-                    list.Add(ht);
+                    TBL_IncomeandExpenseDetails entry = new TBL_IncomeandExpenseDetails();
+                    entry.IncAndExprecorded_date = incomeItem[i].IncAndExprecorded_date;
+                    entry.IncAndExp_amount = incomeItem[i].IncAndExp_amount;
+                    entry.IncAndExp_categoryid = incomeItem[i].IncAndExp_categoryid;
+                    entry.IncAndExp_date = incomeItem[i].IncAndExp_date;
+                    entry.IncAndExp_id = incomeItem[i].IncAndExp_id;
+                    entry.IncAndExp_type = incomeItem[i].IncAndExp_type;
+                    list.Add(entry);
                 }
             }
 
@@ -332,14 +332,14 @@ namespace MoneyManagement
                 // Equality here needs an exact DateTime match, including any time component.
                 if ((Convert.ToDateTime(incomeItem[i].IncAndExp_date)) == todaydate1)
                 {
-                    TBL_IncomeandExpenseDetails ht = new TBL_IncomeandExpenseDetails();
-                    ht.IncAndExprecorded_date = incomeItem[i].IncAndExprecorded_date;
-                    ht.IncAndExp_amount = incomeItem[i].IncAndExp_amount;
-                    ht.IncAndExp_categoryid = incomeItem[i].IncAndExp_categoryid;
-                    ht.IncAndExp_date = incomeItem[i].IncAndExp_date;
-                    ht.IncAndExp_id = incomeItem[i].IncAndExp_id;
-                    ht.IncAndExp_type = incomeItem[i].IncAndExp_type;
-                    list.Add(ht);
+                    TBL_IncomeandExpenseDetails entry = new TBL_IncomeandExpenseDetails();
+                    entry.IncAndExprecorded_date = incomeItem[i].IncAndExprecorded_date;
+                    entry.IncAndExp_amount = incomeItem[i].IncAndExp_amount;
+                    entry.IncAndExp_categoryid = incomeItem[i].IncAndExp_categoryid;
+                    entry.IncAndExp_date = incomeItem[i].IncAndExp_date;
+                    entry.IncAndExp_id = incomeItem[i].IncAndExp_id;
+                    entry.IncAndExp_type = incomeItem[i].IncAndExp_type;
+                    list.Add(entry);
                 }
             }
 

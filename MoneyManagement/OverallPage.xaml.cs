@@ -32,29 +32,29 @@ namespace MoneyManagement
             List<TBL_IncomeandExpenseDetails> incomeList = await App.Database.GetItemsAsync(incomestring);
 
             var incomelistview = new List<Listviewmodel>();
-            foreach (var inclist in incomeList)
+            foreach (var entry in incomeList)
             {
 
                 List<int> categorytbl = new List<int>();
-                int id = inclist.IncAndExp_categoryid;
+                int id = entry.IncAndExp_categoryid;
                 List<TBL_category> catListData = await App.Database.getCategoryItemsAsync();
 
-                foreach (TBL_category kt in catListData)
+                foreach (TBL_category category in catListData)
                 {
-                    categorytbl.Add(kt.category_id);
+                    categorytbl.Add(category.category_id);
 
                     // The list holds only ids seen since the last match, so this is true exactly
-                    // when kt is the entry's category. An entry with no matching category is
+                    // when category is the entry's category. An entry with no matching category is
                     // skipped and not added to the total.
                     if (categorytbl.Contains(id))
                     {
 
-                        total = total + inclist.IncAndExp_amount;
+                        total = total + entry.IncAndExp_amount;
 
                         Listviewmodel obj = new Listviewmodel();
-                        obj.date = inclist.IncAndExp_date;
-                        obj.amount = inclist.IncAndExp_amount;
-                        obj.categoryname = kt.category_name;
+                        obj.date = entry.IncAndExp_date;
+                        obj.amount = entry.IncAndExp_amount;
+                        obj.categoryname = category.category_name;
 
                         // Running total up to and including this entry, e.g. amounts 100 then 50
                         // give totals 100 and 150.
